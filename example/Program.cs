@@ -16,7 +16,7 @@ namespace GarteZa
         static int reports;
         static double peak;
 
-        // Runs every job in order, then loads the files named on the command line
+        // Runs each part of the SDK in order, then loads the files named on the command line
         static void Main(string[] args)
         {
             RegistConnectCB(Marshal.GetFunctionPointerForDelegate(connectCB));

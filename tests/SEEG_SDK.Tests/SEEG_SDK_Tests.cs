@@ -32,7 +32,7 @@ namespace GarteZa
             got.Clear();
         }
 
-        // Job 1
+        // Connect callback, identity, Reset and Close
         [Fact]
         public void ConnectAndIdentify()
         {
@@ -47,7 +47,7 @@ namespace GarteZa
             Assert.Equal(new object[] { false, true, false }, got);
         }
 
-        // Job 2
+        // Waveform settings read back
         [Fact]
         public void OutputSettingsReadBack()
         {
@@ -61,7 +61,7 @@ namespace GarteZa
             Assert.Equal((2.5, 3, true, 40.0), (GetFrequency(), GetDCOffset(), GetDCOffsetVariableMode(), GetPulseWidth()));
         }
 
-        // Job 3
+        // Leads and impedance mode read back
         [Fact]
         public void LeadsAndImpedanceMode()
         {
@@ -72,7 +72,7 @@ namespace GarteZa
             Assert.False(GetInputImpedanceMode());
         }
 
-        // Job 4
+        // Baseline reset test reports its frequency
         [Fact]
         public void BaselineResetTestSyncsFrequency()
         {
@@ -83,7 +83,7 @@ namespace GarteZa
             Assert.Equal(BaselineReset_E.Baseline_80Hz, GetBaselineResetTest());
         }
 
-        // Job 5
+        // Sweep reports its function and start frequency
         [Fact]
         public void SineSweepSyncsFunctionAndFrequency()
         {
@@ -93,7 +93,7 @@ namespace GarteZa
             Assert.Equal(new object[] { OutputFunction.Output_Sine, 2.0, OutputFunction.Output_Off }, got);
         }
 
-        // Job 6: one period in 6 ms steps
+        // Time-amplitude reports: one period in 6 ms steps
         [Fact]
         public void TimeAmplitudeReportsOnePeriod()
         {
@@ -104,7 +104,7 @@ namespace GarteZa
             Assert.InRange(got.Cast<double>().Max(), 45, 50);
         }
 
-        // Job 7
+        // Each loader counts the samples
         [Fact]
         public void LoadersCountSamples()
         {
